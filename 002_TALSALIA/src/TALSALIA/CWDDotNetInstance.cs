@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace QUARANIA
+namespace WL
 {
 	/// <summary>
 	/// Un objet Instance contient un objet dot net

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Reflection;
 using System.Collections.Generic;
 
-namespace QUARANIA
+namespace WL
 {
 	// Gère l'ensemble des assemblages .NET et la correspndance entre les noms et les objets.
 	class CWDDotNetManager

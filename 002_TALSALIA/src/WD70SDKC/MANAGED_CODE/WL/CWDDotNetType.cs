@@ -350,7 +350,7 @@ namespace WL
 							ParameterInfo Pm2 = Pm1[j];
 							Type pTypeDst = Pm2.ParameterType;
 							
-							Note[i] += s_nEfficaciteConversionDotNetObjects(pTypeDst, pTypeSrc);
+							Note[i] = (int) Math.Min((long) Note[i] + s_nEfficaciteConversionDotNetObjects(pTypeDst, pTypeSrc), NOTE_CONVERSION_IMPOSSIBLE);
 						}
 						if ( 0 == Note[i] )
 							return i; 
