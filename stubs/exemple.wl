@@ -1,14 +1,33 @@
-// Exemple : le code WL de l'application, joué par la VM de remplacement (stubs/wp200vm.c)
-AppelStatique mscorlib System Math Max(System.Int32,System.Int32) I4:3 I4:7
-sb = AlloueObjetNom mscorlib System.Text StringBuilder (System.String) STR:"Bonjour "
-AppelInstance @sb Append(System.String) STR:WinDev
-GetProprieteInstanceNom @sb Length
-AppelInstance @sb ToString
-AppelStatique mscorlib System Int32 TryParse(System.String,System.Int32&) STR:42 I4:0
-r = GetMembreStatiqueNom mscorlib System.IO FileAccess Read
-w = GetMembreStatiqueNom mscorlib System.IO FileAccess Write
-rw = OuBinaire @r @w
-ObjectToInt @rw
-AppelStatique mscorlib System Convert ToBase64String(System.Byte[]) UI1[3]:1,2,3
-AppelStatique mscorlib System Inconnu Rien
-LibereObjet @sb
+// Exemple : le code WL de l'application, joué par la VM de remplacement (stubs/wp200vm.c).
+// À lancer avec CAB_ETIQUETTES="3760001;3760002" (les étiquettes sous le lecteur).
+
+// Lecteur du Datalogic Lynx
+lynx = AlloueObjetNom BT60.dll LorsaLix CABLYNX
+AppelInstance @lynx InitCAB
+Temporisation 50
+GetProprieteStatiqueNom BT60.dll LorsaLix CAB Cab
+AppelInstance @lynx GetKeybState
+AppelInstance @lynx StopCAB
+
+// Quel terminal ?
+AppelInstance @lynx QuiSuisJe
+d6000 = AlloueObjetNom BT60.dll LorsaLix BTD6000
+AppelInstance @d6000 QuiSuisJe
+mc45 = AlloueObjetNom BT60.dll LorsaLix BTMC45
+AppelInstance @mc45 QuiSuisJe
+
+// Bluetooth du Honeywell D6000 et du Motorola MC45
+AppelInstance @d6000 BTOn
+AppelInstance @d6000 BTOn
+AppelInstance @d6000 BTOff
+AppelInstance @mc45 BTOn
+AppelInstance @mc45 BTOff
+
+// Lecteur et clavier du Motorola (Motorola2)
+moto = AlloueObjetNom Motorola2.dll Motorola2 Motorola2
+AppelInstance @moto InitCAB
+Temporisation 50
+GetProprieteInstanceNom @moto Cab
+AppelInstance @moto SetKeybState I4:3
+AppelInstance @moto GetKeybState
+AppelInstance @moto StopCAB

@@ -1,7 +1,5 @@
 using System;
 
-using InTheHand.Net;
-using InTheHand.Net.Sockets;
 using Symbol.WPAN;
 using Symbol.WPAN.Bluetooth;
 

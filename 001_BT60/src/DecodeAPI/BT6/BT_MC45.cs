@@ -1,6 +1,4 @@
 using System;
-using InTheHand.Net;
-using InTheHand.Net.Sockets;
 using Symbol.WPAN;
 using Symbol.WPAN.Bluetooth;
 
