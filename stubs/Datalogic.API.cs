@@ -39,7 +39,8 @@ namespace Datalogic.API
 
     public static class Device
     {
-        private static int s_nEtatClavier;
+        // L'état du clavier, donné par la variable d'environnement CAB_CLAVIER (0 sans elle)
+        private static readonly int s_nEtatClavier = int.Parse(System.Environment.GetEnvironmentVariable("CAB_CLAVIER") ?? "0");
 
         public static int KeybdGetKeyInputState() { return s_nEtatClavier; }
     }

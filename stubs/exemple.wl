@@ -1,5 +1,6 @@
 // Exemple : le code WL de l'application, joué par la VM de remplacement (stubs/wp200vm.c).
-// À lancer avec CAB_ETIQUETTES="3760001;3760002" (les étiquettes sous le lecteur).
+// À lancer avec CAB_ETIQUETTES="3760001;3760002" (les étiquettes sous le lecteur) et CAB_CLAVIER=2
+// (l'état du clavier du Lynx).
 
 // Lecteur du Datalogic Lynx
 lynx = AlloueObjetNom BT60.dll LorsaLix CABLYNX

@@ -51,9 +51,9 @@ namespace Tests
         [Fact]
         public void L3_Etat_du_clavier_Lynx()
         {
-            Assert.Equal(new[] { "= OBJET_NET", "= I4:0", "= NULL", "= NULL", "= NULL", "= I4:0" }, Lignes(LYNX +
+            Assert.Equal(new[] { "= OBJET_NET", "= I4:6", "= NULL", "= NULL", "= NULL", "= I4:6" }, Lignes(LYNX +
                 "AppelInstance @lynx GetKeybState\nAppelInstance @lynx SetKeybState I4:5\nAppelInstance @lynx ScanOn\n" +
-                "AppelInstance @lynx ScanOff\nAppelInstance @lynx GetKeybState"));
+                "AppelInstance @lynx ScanOff\nAppelInstance @lynx GetKeybState", "CAB_CLAVIER", "6"));
         }
 
         [Fact]
