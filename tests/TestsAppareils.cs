@@ -12,7 +12,7 @@ namespace Tests
         const string ETIQUETTES = "CAB_ETIQUETTES";
 
         // Une copie de bin/ dans un dossier à elle, avec son LYNX.xml (aucun si null)
-        static string CopieBin(string sLynx)
+        internal static string CopieBin(string sLynx)
         {
             string sDossier = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(sDossier);

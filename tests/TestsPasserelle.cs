@@ -24,6 +24,10 @@ namespace Tests
         {
             Assert.Equal(new[] { "= STR:a-b c", "[1] = STR[2]:a,b c" },
                 Lignes("AppelStatique mscorlib System String Join(System.String,System.String[]) STR:- STR[2]:a,\"b c\""));
+            // Un assemblage au nom fait de plusieurs mots, chargé par son nom depuis le dossier du programme
+            string sBin = TestsAppareils.CopieBin(null);
+            File.Copy(typeof(Assert).Assembly.Location, Path.Combine(sBin, "xunit.assert.dll"));
+            Assert.Equal("= NULL\n", Lance("AppelStatique xunit.assert.dll Xunit Assert True(System.Boolean) BOOL:1\n", sBin).Sortie);
         }
 
         [Fact]
@@ -160,11 +164,16 @@ namespace Tests
         [Fact]
         public void Surcharge_choisie_par_le_cout_de_conversion_ou_le_nom_sans_casse()
         {
-            Assert.Equal(new[] { "= I4:7", "= I8:7", "= I4:9", "= R8:4" }, Lignes(
+            Assert.Equal(new[] { "= I4:7", "= I8:7", "= I4:9", "= R8:4", "= BOOL:1", "= STR:a-b", "[1] = OBJET_NET[2]:a,b",
+                "Erreur Exception System.ArgumentException: Object of type 'System.Double' cannot be converted to type 'System.Int32'.", "= échec" }, Lignes(
                 "AppelStatique mscorlib System Math Max I4:3 I4:7\n" +
                 "AppelStatique mscorlib System Math Max I4:3 I8:7\n" +
                 "AppelStatique mscorlib System Math max(System.Int32,System.Int32) I4:3 I4:9\n" +
-                "AppelStatique mscorlib System Math Sqrt(System.Double) I4:16"));
+                "AppelStatique mscorlib System Math Sqrt(System.Double) I4:16\n" +
+                "AppelStatique mscorlib System String IsNullOrEmpty NULL\n" +
+                "AppelStatique mscorlib System String Join STR:- STR[2]:a,b\n" +
+                // Un réel n'est pas converti en caractère : la surcharge entière est choisie
+                "AppelStatique mscorlib System.Globalization CharUnicodeInfo GetUnicodeCategory R8:65"));
         }
 
         [Fact]
@@ -179,9 +188,10 @@ namespace Tests
         [Fact]
         public void Tableaux_a_plusieurs_dimensions_et_imbriques()
         {
-            Assert.Equal(new[] { "= OBJET_NET", "= I4[2,3]:0,0,0,0,0,0", "= OBJET_NET", "= ARR[2]:NULL,NULL", "= STR:AQID", "[0] = UI1[3]:1,2,3" }, Lignes(
+            Assert.Equal(new[] { "= OBJET_NET", "= I4[2,3]:0,0,0,0,0,0", "= I4[2,0]:", "= OBJET_NET", "= ARR[2]:NULL,NULL", "= STR:AQID", "[0] = UI1[3]:1,2,3" }, Lignes(
                 "t = AppelStatique mscorlib System Type GetType(System.String) STR:System.Int32\n" +
                 "AppelStatique mscorlib System Array CreateInstance(System.Type,System.Int32,System.Int32) @t I4:2 I4:3\n" +
+                "AppelStatique mscorlib System Array CreateInstance(System.Type,System.Int32,System.Int32) @t I4:2 I4:0\n" +
                 "tt = AppelStatique mscorlib System Type GetType(System.String) STR:System.Int32[]\n" +
                 "AppelStatique mscorlib System Array CreateInstance(System.Type,System.Int32) @tt I4:2\n" +
                 "AppelStatique mscorlib System Convert ToBase64String(System.Byte[]) UI1[3]:1,2,3"));

@@ -537,6 +537,8 @@ namespace WL
         }
         public bool SetPile_OBJET_NET(int nIndice, object clObjet)
         {
+            if (clObjet == null)
+                return SetPile_NULL(nIndice);
             CWDDotNetInstance clInstance = new CWDDotNetInstance(clObjet);
             return (CWDAccesVM.PileDotNet_SetOBJET_NET(m_clInfoOperationDotNet, nIndice, clInstance.pGetPointerForThis()) != 0);
         }

@@ -191,7 +191,8 @@ namespace WL
 
 		public bool bLibere(CWDDotNetOperationInfo clInfoOperationDotNet)
 		{
-			Marshal.Release(m_pThis);
+			if (m_pThis != IntPtr.Zero)
+				Marshal.Release(m_pThis);
 			m_pThis = IntPtr.Zero;
 			m_clObjet = null;
 			return true;

@@ -39,7 +39,7 @@ namespace WL
 				{
 					// Retire le .dll
 					String[] atsNom = sNomSansPath.Split('.');
-					String sNomSansExt = atsNom[0];
+					String sNomSansExt = String.Join(".", atsNom, 0, Math.Max(atsNom.Length - 1, 1));
 					try
 					{
 						clAssemblage = Assembly.LoadFrom(sNomSansExt);
@@ -166,7 +166,7 @@ namespace WL
 		static public string s_GenerateKey(MethodInfo clMethode)
 		{
 			// Extract classname, method name and all parameter types
-			String className = clMethode.DeclaringType.Name;
+			String className = clMethode.DeclaringType.FullName;
 			String methodName = clMethode.Name;
 			String parameters = "";
 			ParameterInfo[] clParameters = clMethode.GetParameters();

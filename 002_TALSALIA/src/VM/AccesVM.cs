@@ -358,21 +358,23 @@ namespace WL {
 			clInfoOperation.OperationDotNet = AvantAppelDelegueDotNet(nObjectID, nNbParam);
 			CWDDotNetOperation clNetOperation = new CWDDotNetOperation(clInfoOperation);
 
-			// Empile les parametres
-			for (int i = 0; i < nNbParam; i++)
-				_bEmpileParametre(clNetOperation, i, GetParam(i));
+			try {
+				// Empile les parametres
+				for (int i = 0; i < nNbParam; i++)
+					_bEmpileParametre(clNetOperation, i, GetParam(i));
 
-			int nRetourVM = AppelDelegueDotNet(clInfoOperation, nObjectID, nMethodID);
-			if (nRetourVM == 0)
-				_xThrowVMErrorDelegueDotNet(clInfoOperation, nObjectID);
+				int nRetourVM = AppelDelegueDotNet(clInfoOperation, nObjectID, nMethodID);
+				if (nRetourVM == 0)
+					_xThrowVMErrorDelegueDotNet(clInfoOperation, nObjectID);
 
-			object oRetour = null;
-			if (clTypeRetour != null)
-				CWDDotNetType.bStackLevel2NetObject(-1, ref oRetour, clTypeRetour, clNetOperation);
+				object oRetour = null;
+				if (clTypeRetour != null)
+					CWDDotNetType.bStackLevel2NetObject(-1, ref oRetour, clTypeRetour, clNetOperation);
 
-			ApresAppelDelegueDotNet(clInfoOperation, nObjectID);
-
-			return oRetour;
+				return oRetour;
+			} finally {
+				ApresAppelDelegueDotNet(clInfoOperation, nObjectID);
+			}
 		}
 
 		public void ExecuteDelegateEvents(nint nObjectID, nint nMethodID, object src, System.EventArgs args) {
@@ -380,12 +382,16 @@ namespace WL {
 			clInfoOperation.NbParametre = 2;
 			clInfoOperation.OperationDotNet = AvantAppelDelegueDotNet(nObjectID, clInfoOperation.NbParametre);
 			CWDDotNetOperation clNetOperation = new CWDDotNetOperation(clInfoOperation);
-			clNetOperation.SetPile_OBJET_NET(0, src);
-			clNetOperation.SetPile_OBJET_NET(1, args);
+			try {
+				clNetOperation.SetPile_OBJET_NET(0, src);
+				clNetOperation.SetPile_OBJET_NET(1, args);
 
-			int nRetourVM = AppelDelegueDotNet(clInfoOperation, nObjectID, nMethodID);
-			if (nRetourVM == 0)
-				_xThrowVMErrorDelegueDotNet(clInfoOperation, nObjectID);
+				int nRetourVM = AppelDelegueDotNet(clInfoOperation, nObjectID, nMethodID);
+				if (nRetourVM == 0)
+					_xThrowVMErrorDelegueDotNet(clInfoOperation, nObjectID);
+			} finally {
+				ApresAppelDelegueDotNet(clInfoOperation, nObjectID);
+			}
 		}
 
 		public static string _sGetErrorMessageDelegueDotNet(CWDDotNetOperationInfo clInfoOperation, nint nObjectID) {
@@ -402,6 +408,8 @@ namespace WL {
 		}
 
 		protected bool _bEmpileParametre(CWDDotNetOperation clNetOperation, int nIndice, object oVal) {
+			if (oVal == null)
+				return clNetOperation.SetPile_NULL(nIndice);
 			Type vType = oVal.GetType();
 
 			if (vType.Equals(typeof(bool)))

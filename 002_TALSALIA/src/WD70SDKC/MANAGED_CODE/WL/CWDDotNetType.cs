@@ -67,9 +67,9 @@ namespace WL
 			// comme pour les m‚thodes : on utilise l'indice.
 			ConstructorInfo[] tabConstructeur = m_clType.GetConstructors(NET_GET_FLAGS);
 			
-			ConstructorInfo c = tabConstructeur[nConstructeur];
+			ConstructorInfo c = (nConstructeur >= 0 && nConstructeur < tabConstructeur.Length) ? tabConstructeur[nConstructeur] : null;
 
-			if (c.IsConstructor && !c.IsPrivate)
+			if (c != null && c.IsConstructor && !c.IsPrivate)
 				return c;
 
 			clOperation.ErreurAllocation(this);
@@ -288,11 +288,10 @@ namespace WL
 
 			if ( pTypeSrc.Equals(typeof(float)) || pTypeSrc.Equals(typeof(double)) )
 			{
-				if ( pTypeSrc.Equals(typeof(long)) || pTypeSrc.Equals(typeof(int)) ||
-					pTypeSrc.Equals(typeof(short)) || (pTypeDst.Equals(typeof(sbyte)) ||
-					pTypeSrc.Equals(typeof(ulong)) || pTypeSrc.Equals(typeof(uint))
-					|| pTypeSrc.Equals(typeof(ushort)) || pTypeSrc.Equals(typeof(byte))
-					|| pTypeSrc.Equals(typeof(double)) ) )
+				if ( pTypeDst.Equals(typeof(long)) || pTypeDst.Equals(typeof(int)) ||
+					pTypeDst.Equals(typeof(short)) || (pTypeDst.Equals(typeof(sbyte)) ||
+					pTypeDst.Equals(typeof(ulong)) || pTypeDst.Equals(typeof(uint))
+					|| pTypeDst.Equals(typeof(ushort)) || pTypeDst.Equals(typeof(byte)) ) )
 				{
 					return 50;
 
@@ -562,7 +561,7 @@ namespace WL
 					AccesTableauDotNet[i] = clTableau.GetLowerBound(i);
 				}
 				int nAccesTableauWL = 0;
-				bool bContinue = true;
+				bool bContinue = clTableau.Length > 0;
 				while (bContinue)
 				{
 					object Valeur = clTableau.GetValue(AccesTableauDotNet);
@@ -585,7 +584,7 @@ namespace WL
 			int nTypeWL;
 			int[] tabSize = clOperation.GetInfoTableau(pTableau, out nTypeWL);
 
-			Array clTableau = Array.CreateInstance(clTypeElement, tabSize);
+			Array clTableau = Array.CreateInstance((clTypeElement != null) ? clTypeElement : typeof(object), tabSize);
 
 			int nNbElemTotal = 1;
 			int[] AccesTableauDotNet = new int[clTableau.Rank];
@@ -675,7 +674,7 @@ namespace WL
 				{
 					IntPtr pTableauFils =
 						NetArray2WLArray((Array) clValeur, clType, clOperation);
-					return (pTableau != IntPtr.Zero) && (clOperation.SetTab_ARR(pTableau,
+					return (pTableauFils != IntPtr.Zero) && (clOperation.SetTab_ARR(pTableau,
 						AccesTableauWL, pTableauFils) == true);
 				}
 				
@@ -832,7 +831,7 @@ namespace WL
 				case WLType.WLT_DSTRW :
 					clValeur = clOperation.GetTab_STR(pTableau, AccesTableauWL);
 					// nb Pour les tableaux de caracteres
-					if (clType.IsArray)
+					if ((clType != null) && clType.IsArray)
 						if (clType.GetElementType() == typeof (char))
 							clValeur =((string)clValeur).ToCharArray();
 					break;
@@ -859,7 +858,7 @@ namespace WL
 					
 				case WLType.WLTF_DYN | WLType.WLT_ARR :
 					clValeur = clOperation.GetTab_ARR(pTableau, AccesTableauWL,
-						clType.GetElementType());
+						(clType != null) ? clType.GetElementType() : null);
 					break;
 
 				default :
@@ -983,9 +982,9 @@ namespace WL
 					IntPtr pTableau = clOperation.GetPile_ARR(nIndice);				
 					if (pTableau == IntPtr.Zero)
 						return false;
-					if (clType.IsByRef)
+					if ((clType != null) && clType.IsByRef)
 						clType = clType.GetElementType();
-					return bWLArray2NetArray(pTableau, ref clValeur, clType.GetElementType(), clOperation);
+					return bWLArray2NetArray(pTableau, ref clValeur, (clType != null) ? clType.GetElementType() : null, clOperation);
 
 				default :
 					clOperation.ErreurConversionDepuisWL(nTypeWL, clType);
@@ -1138,7 +1137,7 @@ namespace WL
 					Type[] tabType = new Type[clOperation.nNbParametre];
 					
 					for (int i = 0; i < clOperation.nNbParametre; i ++)
-						tabType[i] = tabObject[i].GetType();
+						tabType[i] = (tabObject[i] != null) ? tabObject[i].GetType() : typeof(object);
 					
 					clMethode = this.__clGetMethodeByList(clInfoMethode, clOperation, tabType);
 					
