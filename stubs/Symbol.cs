@@ -49,6 +49,7 @@ namespace Symbol.Barcode2
     public class ScanData
     {
         public string Text { get; internal set; }
+        public Results Result { get; internal set; }
     }
 
     public class ScanDataCollection
@@ -108,7 +109,7 @@ namespace Symbol.Barcode2
             s_clEtiquettes.LivreSuivante(() => m_bActif, sEtiquette =>
             {
                 Etiquettes.Trace("Symbol : étiquette lue " + sEtiquette);
-                OnScan?.Invoke(new ScanDataCollection { GetFirst = new ScanData { Text = sEtiquette } });
+                OnScan?.Invoke(new ScanDataCollection { GetFirst = new ScanData { Text = sEtiquette, Result = Results.SUCCESS } });
             });
             return Results.SUCCESS;
         }

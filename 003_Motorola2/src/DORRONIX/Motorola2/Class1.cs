@@ -44,6 +44,8 @@ namespace Motorola2
 				
 				this.MyBarcode.Config.GetAllParameters();
 				this.MyBarcode.Enable();                         //powering UP Scan Light
+				this.MyBarcode.OnScan	-= new Symbol.Barcode2.Barcode2.OnScanHandler(MyBarcode_OnScan);
+				this.MyBarcode.OnStatus	-= new Symbol.Barcode2.Barcode2.OnStatusHandler(MyBarcode_OnStatus);
 				this.MyBarcode.OnScan	+= new Symbol.Barcode2.Barcode2.OnScanHandler(MyBarcode_OnScan);
 				this.MyBarcode.OnStatus	+= new Symbol.Barcode2.Barcode2.OnStatusHandler(MyBarcode_OnStatus);
 				this.MyBarcode.Config.TriggerMode = Symbol.Barcode2.TRIGGERMODES.AUTOCAPTURE;	// Sets Autocapture Scanning Mode
@@ -67,7 +69,7 @@ namespace Motorola2
 			{
 				Symbol.Barcode2.Results result = MyBarcode.Scan();	// Initiate an aquire of another label
 
-				if (result == Symbol.Barcode2.Results.SUCCESS)
+				if (scancollection.GetFirst.Result == Symbol.Barcode2.Results.SUCCESS)
 				{
 					Cab=scancollection.GetFirst.Text;
 				}
