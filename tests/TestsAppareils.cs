@@ -122,10 +122,10 @@ namespace Tests
                 Parametre("BEEPER_VOLUME", "-1") + Parametre("CODE39_ENABLE", "1") + Parametre("INCONNU", "3") + Parametre("EAN13_ENABLE", "1"));
             var r = Lance(LYNX + "AppelInstance @lynx InitCAB\n", sDossier);
             Assert.EndsWith("= STR:CAB ON\n", r.Sortie);
-            Assert.StartsWith("Datalogic : paramètre 0x0010 = 1\nDatalogic : paramètre 0x0100 = 1\nDatalogic : IMAGER ouvert\n", r.Erreurs);
+            Assert.StartsWith("Datalogic : paramètre 0x0010 = 1\nDatalogic : paramètre 0x0100 = 1\nDatalogic : paramètre 0x0510 = 1\nDatalogic : IMAGER ouvert\n", r.Erreurs);
             string sJournal = File.ReadAllText(Path.Combine(sDossier, "ErrorLog.txt"));
             Assert.Matches(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d Impossible d'assigner le paramètre : BEEPER_VOLUME avec la valeur : -1\n" +
-                @"\d{4}-\d\d-\d\d \d\d:\d\d:\d\d ReadProps : ", sJournal);
+                @"\d{4}-\d\d-\d\d \d\d:\d\d:\d\d Impossible d'assigner le paramètre : INCONNU avec la valeur : 3\n$", sJournal);
         }
 
         [Fact]

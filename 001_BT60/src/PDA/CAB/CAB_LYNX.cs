@@ -90,7 +90,14 @@ namespace LorsaLix
                         paramVal = dataRow["valeur"].ToString().Trim();
                         if (paramVal != "" && paramVal != null)
                         {
-                            paramResult = Decode.SetParam(ParamToIndex(paramLib), Int32.Parse(paramVal));
+                            try
+                            {
+                                paramResult = Decode.SetParam(ParamToIndex(paramLib), Int32.Parse(paramVal));
+                            }
+                            catch (Exception)
+                            {
+                                paramResult = false;
+                            }
                             if (!paramResult) ErrorLog("Impossible d'assigner le paramètre : " + paramLib + " avec la valeur : " +  paramVal, null);
                         }
                     }
