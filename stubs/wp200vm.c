@@ -17,7 +17,7 @@
 
 enum { T_EMPTY = 0, T_BOOL, T_UI1, T_UI2, T_UI4, T_UI8, T_I1, T_I2, T_I4, T_I8, T_CY, T_R4, T_R8,
 	T_DECIMAL, T_UIX, T_HWND, T_STR, T_DATEW = 24, T_TIMEW, T_DATETIME, T_DUREE, T_ARR = 34,
-	T_OBJET = 72, T_CAR = 81, T_PSTR = 110, T_TAB = 0x1000 | 34 };
+	T_OBJET = 72, T_CAR = 81, T_PSTR = 110, T_TAB = 0x1000 | T_ARR };
 
 typedef struct Tableau Tableau;
 typedef struct { int nType; char *s; Tableau *t; void *p; } Valeur;

@@ -544,7 +544,7 @@ namespace WL
         }
         public bool SetPile_NULL(int nIndice)
         {
-            return (CWDAccesVM.PileDotNet_SetOBJET_NET(m_clInfoOperationDotNet, nIndice, (IntPtr)0) != 0);
+            return (CWDAccesVM.PileDotNet_SetOBJET_NET(m_clInfoOperationDotNet, nIndice, IntPtr.Zero) != 0);
         }
         // TableauDotNet
         public object GetTab_OBJET_NET(IntPtr pTableau, int AccesTableauWL)
@@ -562,12 +562,12 @@ namespace WL
         }
         public bool SetTab_NULL(IntPtr pTableau, int AccesTableauWL)
         {
-            return (CWDAccesVM.TabDotNet_SetOBJET_NET(m_clInfoOperationDotNet, pTableau, AccesTableauWL, (IntPtr)0) != 0);
+            return (CWDAccesVM.TabDotNet_SetOBJET_NET(m_clInfoOperationDotNet, pTableau, AccesTableauWL, IntPtr.Zero) != 0);
         }
         public object GetTab_ARR(IntPtr pTableau, int AccesTableauWL, Type clTypeElement)
         {
             IntPtr pSousTableau = CWDAccesVM.TabDotNet_GetARR(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
-            if (pSousTableau != (IntPtr)0)
+            if (pSousTableau != IntPtr.Zero)
             {
                 object clSTableau = null;
                 if (CWDDotNetType.bWLArray2NetArray(pSousTableau, ref clSTableau, clTypeElement, this))

@@ -7,8 +7,8 @@ namespace WL
 	{
 		const int nLEN_PARAM_LIST = 100;
 		
-		private Object[] tabParam = new Object[100];
-		private int nParamListsize = 100;
+		private Object[] tabParam = new Object[nLEN_PARAM_LIST];
+		private int nParamListsize = nLEN_PARAM_LIST;
 		private int nParamNbr;
 		
 		public void Reset() {

@@ -868,7 +868,7 @@ namespace WL
 				int v;
 				if (CWDDotNetInstance.bObjectToInt(clInstance, out v, clOperationDotNet))
 				{
-					CWDAccesVM.SetValeur_I4(pResultat, (Int32)v);
+					CWDAccesVM.SetValeur_I4(pResultat, v);
 					return 1;
 				}
 			}

@@ -48,7 +48,7 @@ namespace WL
 			WLT_AUT			= 32,		// not supported
 			WLT_OLE			= 33,		// not supported
 			WLT_ARR			= 34,
-			WLT_OBJET_NET	= 34 + 38,	// WLT_OBJET_NET = WLT_ARR + 38 (cf WDDotNetWL.h)
+			WLT_OBJET_NET	= WLT_ARR + 38,	// WLT_OBJET_NET = WLT_ARR + 38 (cf WDDotNetWL.h)
 			WLT_CARW		= WLT_OBJET_NET + 9,
 			WLT_PSTRW		= WLT_OBJET_NET + 38,
 			WLTF_DYN		= 0x1000,
@@ -876,7 +876,7 @@ namespace WL
 			if (clType != null)
 				nTypeWL = (int) WLTypeForDotNetType(clType);
 			else
-				nTypeWL = 0;
+				nTypeWL = (int) WLType.WLT_EMPTY;
 
 			nTypeWL = clOperation.ConvertitPile(nIndice, nTypeWL);
 
