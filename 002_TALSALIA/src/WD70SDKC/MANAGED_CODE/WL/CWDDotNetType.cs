@@ -63,8 +63,8 @@ namespace WL
 		private ConstructorInfo __clGetConstructeur(int nConstructeur, CWDDotNetOperation clOperation)
 		{
 			// nb: WL ne supporte pas le polymorphisme des constructeurs ;
-			// on ne peut donc pas s‚lectionner un constructeur par nom,
-			// comme pour les m‚thodes : on utilise l'indice.
+			// on ne peut donc pas sélectionner un constructeur par nom,
+			// comme pour les méthodes : on utilise l'indice.
 			ConstructorInfo[] tabConstructeur = m_clType.GetConstructors(NET_GET_FLAGS);
 			
 			ConstructorInfo c = (nConstructeur >= 0 && nConstructeur < tabConstructeur.Length) ? tabConstructeur[nConstructeur] : null;
@@ -467,8 +467,8 @@ namespace WL
 
 		private static WLType WLTypeForDotNetType(Type clType)
 		{
-			// nb : Passage par r‚f‚rence
-			// on teste juste le basetype ( cela peut ˆtre utilise en IN, IN OUT et OUT )
+			// nb : Passage par référence
+			// on teste juste le basetype ( cela peut être utilise en IN, IN OUT et OUT )
 			if (clType.IsByRef)
 			{
 				clType = clType.GetElementType();
@@ -536,7 +536,7 @@ namespace WL
 				}
 				else
 				{
-					// on a pas boucl‚ plein : on retourne true pour signaler qu'on en a encore a faire
+					// on a pas bouclé plein : on retourne true pour signaler qu'on en a encore a faire
 					return true;
 				}
 			}
@@ -617,7 +617,7 @@ namespace WL
 		private static bool __bNetObject2ArrayElement(IntPtr pTableau, int AccesTableauWL,
 			object clValeur, Type clType, CWDDotNetOperation clOperation)
 		{
-			// nb : on ignore clType, qui peut ˆtre null
+			// nb : on ignore clType, qui peut être null
 			if (clValeur == null)
 			{
 				if ( (clType != null) && clType == typeof(String) )
@@ -689,7 +689,7 @@ namespace WL
 		private static bool bNetObject2StackLevel(int nIndice, object clValeur, Type clType,
 			CWDDotNetOperation clOperation)
 		{
-			// nb : on ignore clType, qui peut ˆtre null
+			// nb : on ignore clType, qui peut être null
 			if (clValeur == null)
 			{
 				if ( (clType != null) && clType == typeof(string) )
@@ -1271,8 +1271,8 @@ namespace WL
 		
 		public bool bGetMembrePropriete(object clInstance, string sMembrePropriete, CWDDotNetOperation clOperation)
 		{
-			// ce cas est utilis‚ lorsqu'on lit un membre ou une propri‚t‚ par son nom sans
-			// connaŒtre le contexte (Membre.Nom)
+			// ce cas est utilisé lorsqu'on lit un membre ou une propriété par son nom sans
+			// connaître le contexte (Membre.Nom)
 			object clValeur;
 			Type clType;
 
@@ -1302,8 +1302,8 @@ namespace WL
 		
 		public bool bSetMembrePropriete(object clInstance, string sMembrePropriete, CWDDotNetOperation clOperation)
 		{
-			// ce cas est utilis‚ lorsqu'on lit un membre ou une propri‚t‚ par son nom sans
-			// connaŒtre le contexte (Membre.Nom)
+			// ce cas est utilisé lorsqu'on lit un membre ou une propriété par son nom sans
+			// connaître le contexte (Membre.Nom)
 			FieldInfo clMembre = __clGetMembre(sMembrePropriete);
 			if (clMembre != null)
 			{
@@ -1338,11 +1338,11 @@ namespace WL
 			return false;
 		}
 
-		#region Donn‚es membres (private)
+		#region Données membres (private)
 		private Type	m_clType;
 		#endregion
 		
-		#region Propri‚t‚s
+		#region Propriétés
 		public string TypeName
 		{
 			get { return m_clType.Name; }
