@@ -96,9 +96,7 @@ namespace WL
         }
         public bool GetPile_BOOL(int nIndice)
         {
-            bool bResultat = false;
-            bResultat = (CWDAccesVM.PileDotNet_GetBOOL(m_clInfoOperationDotNet, nIndice) != 0);
-            return bResultat;
+            return (CWDAccesVM.PileDotNet_GetBOOL(m_clInfoOperationDotNet, nIndice) != 0);
         }
         public bool SetPile_BOOL(int nIndice, bool Valeur)
         {
@@ -106,9 +104,7 @@ namespace WL
         }
         public bool GetTab_BOOL(IntPtr pTableau, int AccesTableauWL)
         {
-            bool bResultat = false;
-            bResultat = (CWDAccesVM.TabDotNet_GetBOOL(m_clInfoOperationDotNet, pTableau, AccesTableauWL) != 0);
-            return bResultat;
+            return (CWDAccesVM.TabDotNet_GetBOOL(m_clInfoOperationDotNet, pTableau, AccesTableauWL) != 0);
         }
         public bool SetTab_BOOL(IntPtr pTableau, int AccesTableauWL, bool Valeur)
         {
@@ -116,9 +112,7 @@ namespace WL
         }
         public byte GetPile_UI1(int nIndice)
         {
-            byte nResultat = 0;
-            nResultat = CWDAccesVM.PileDotNet_GetUI1(m_clInfoOperationDotNet, nIndice);
-            return nResultat;
+            return CWDAccesVM.PileDotNet_GetUI1(m_clInfoOperationDotNet, nIndice);
         }
         public bool SetPile_UI1(int nIndice, byte Valeur)
         {
@@ -126,9 +120,7 @@ namespace WL
         }
         public byte GetTab_UI1(IntPtr pTableau, int AccesTableauWL)
         {
-            byte nResultat = 0;
-            nResultat = CWDAccesVM.TabDotNet_GetUI1(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
-            return nResultat;
+            return CWDAccesVM.TabDotNet_GetUI1(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
         }
         public bool SetTab_UI1(IntPtr pTableau, int AccesTableauWL, byte Valeur)
         {
@@ -136,9 +128,7 @@ namespace WL
         }
         public ushort GetPile_UI2(int nIndice)
         {
-            ushort nResultat = 0;
-            nResultat = CWDAccesVM.PileDotNet_GetUI2(m_clInfoOperationDotNet, nIndice);
-            return nResultat;
+            return CWDAccesVM.PileDotNet_GetUI2(m_clInfoOperationDotNet, nIndice);
         }
         public bool SetPile_UI2(int nIndice, ushort Valeur)
         {
@@ -146,9 +136,7 @@ namespace WL
         }
         public ushort GetTab_UI2(IntPtr pTableau, int AccesTableauWL)
         {
-            ushort nResultat = 0;
-            nResultat = CWDAccesVM.TabDotNet_GetUI2(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
-            return nResultat;
+            return CWDAccesVM.TabDotNet_GetUI2(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
         }
         public bool SetTab_UI2(IntPtr pTableau, int AccesTableauWL, ushort Valeur)
         {
@@ -156,9 +144,7 @@ namespace WL
         }
         public uint GetPile_UI4(int nIndice)
         {
-            uint nResultat = 0;
-            nResultat = CWDAccesVM.PileDotNet_GetUI4(m_clInfoOperationDotNet, nIndice);
-            return nResultat;
+            return CWDAccesVM.PileDotNet_GetUI4(m_clInfoOperationDotNet, nIndice);
         }
         public bool SetPile_UI4(int nIndice, uint Valeur)
         {
@@ -166,9 +152,7 @@ namespace WL
         }
         public uint GetTab_UI4(IntPtr pTableau, int AccesTableauWL)
         {
-            uint nResultat = 0;
-            nResultat = CWDAccesVM.TabDotNet_GetUI4(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
-            return nResultat;
+            return CWDAccesVM.TabDotNet_GetUI4(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
         }
         public bool SetTab_UI4(IntPtr pTableau, int AccesTableauWL, uint Valeur)
         {
@@ -198,9 +182,7 @@ namespace WL
         }
         public sbyte GetPile_I1(int nIndice)
         {
-            sbyte cResultat = 0;
-            cResultat = CWDAccesVM.PileDotNet_GetI1(m_clInfoOperationDotNet, nIndice);
-            return cResultat;
+            return CWDAccesVM.PileDotNet_GetI1(m_clInfoOperationDotNet, nIndice);
         }
         public bool SetPile_I1(int nIndice, sbyte Valeur)
         {
@@ -208,9 +190,7 @@ namespace WL
         }
         public sbyte GetTab_I1(IntPtr pTableau, int AccesTableauWL)
         {
-            sbyte cResultat = 0;
-            cResultat = CWDAccesVM.TabDotNet_GetI1(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
-            return cResultat;
+            return CWDAccesVM.TabDotNet_GetI1(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
         }
         public bool SetTab_I1(IntPtr pTableau, int AccesTableauWL, sbyte Valeur)
         {
@@ -218,9 +198,7 @@ namespace WL
         }
         public short GetPile_I2(int nIndice)
         {
-            short sResultat = 0;
-            sResultat = CWDAccesVM.PileDotNet_GetI2(m_clInfoOperationDotNet, nIndice);
-            return sResultat;
+            return CWDAccesVM.PileDotNet_GetI2(m_clInfoOperationDotNet, nIndice);
         }
         public bool SetPile_I2(int nIndice, short Valeur)
         {
@@ -228,9 +206,7 @@ namespace WL
         }
         public short GetTab_I2(IntPtr pTableau, int AccesTableauWL)
         {
-            short sResultat = 0;
-            sResultat = CWDAccesVM.TabDotNet_GetI2(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
-            return sResultat;
+            return CWDAccesVM.TabDotNet_GetI2(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
         }
         public bool SetTab_I2(IntPtr pTableau, int AccesTableauWL, short Valeur)
         {
@@ -238,9 +214,7 @@ namespace WL
         }
         public int GetPile_I4(int nIndice)
         {
-            int nResultat = 0;
-            nResultat = CWDAccesVM.PileDotNet_GetI4(m_clInfoOperationDotNet, nIndice);
-            return nResultat;
+            return CWDAccesVM.PileDotNet_GetI4(m_clInfoOperationDotNet, nIndice);
         }
         public bool SetPile_I4(int nIndice, int Valeur)
         {
@@ -248,9 +222,7 @@ namespace WL
         }
         public int GetTab_I4(IntPtr pTableau, int AccesTableauWL)
         {
-            int nResultat = 0;
-            nResultat = CWDAccesVM.TabDotNet_GetI4(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
-            return nResultat;
+            return CWDAccesVM.TabDotNet_GetI4(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
         }
         public bool SetTab_I4(IntPtr pTableau, int AccesTableauWL, int Valeur)
         {
@@ -403,9 +375,7 @@ namespace WL
         }
         public IntPtr GetPile_UIX(int nIndice)
         {
-            IntPtr pResultat = new IntPtr();
-            pResultat = CWDAccesVM.PileDotNet_GetUIX(m_clInfoOperationDotNet, nIndice);
-            return pResultat;
+            return CWDAccesVM.PileDotNet_GetUIX(m_clInfoOperationDotNet, nIndice);
         }
         public bool SetPile_UIX(int nIndice, IntPtr Valeur)
         {
@@ -413,9 +383,7 @@ namespace WL
         }
         public IntPtr GetTab_UIX(IntPtr pTableau, int AccesTableauWL)
         {
-            IntPtr pResultat = new IntPtr();
-            pResultat = CWDAccesVM.TabDotNet_GetUIX(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
-            return pResultat;
+            return CWDAccesVM.TabDotNet_GetUIX(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
         }
         public bool SetTab_UIX(IntPtr pTableau, int AccesTableauWL, IntPtr Valeur)
         {
@@ -441,9 +409,7 @@ namespace WL
         }
         public char GetPile_CAR(int nIndice)
         {
-            char wResultat = '\0';
-            wResultat = (char)CWDAccesVM.PileDotNet_GetCAR(m_clInfoOperationDotNet, nIndice);
-            return wResultat;
+            return (char)CWDAccesVM.PileDotNet_GetCAR(m_clInfoOperationDotNet, nIndice);
         }
         public bool SetPile_CAR(int nIndice, char Valeur)
         {
@@ -451,9 +417,7 @@ namespace WL
         }
         public char GetTab_CAR(IntPtr pTableau, int AccesTableauWL)
         {
-            char wResultat = '\0';
-            wResultat = (char)CWDAccesVM.TabDotNet_GetCAR(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
-            return wResultat;
+            return (char)CWDAccesVM.TabDotNet_GetCAR(m_clInfoOperationDotNet, pTableau, AccesTableauWL);
         }
         public bool SetTab_CAR(IntPtr pTableau, int AccesTableauWL, char Valeur)
         {

@@ -19,8 +19,7 @@ namespace Motorola2
 			public int GetKeybState()
 			{
 				KeyPad keybState = new KeyPad();
-				int controlKeyState = keybState.GetKeyStateEx();
-				return controlKeyState;
+				return keybState.GetKeyStateEx();
 			}
 		
 

@@ -396,8 +396,7 @@ namespace WL {
 
 		public static string _sGetErrorMessageDelegueDotNet(CWDDotNetOperationInfo clInfoOperation, nint nObjectID) {
 			nint xsVMMessage = GetErreurAppelDelegueDotNet(clInfoOperation, nObjectID);
-			string sErreur = Marshal.PtrToStringBSTR(xsVMMessage);
-			return sErreur;
+			return Marshal.PtrToStringBSTR(xsVMMessage);
 		}
 
 		public static void _xThrowVMErrorDelegueDotNet(CWDDotNetOperationInfo clInfoOperation, nint nObjectID) {
