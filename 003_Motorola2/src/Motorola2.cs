@@ -18,8 +18,8 @@ namespace Motorola2
 		/// <returns>The key state reported by the keypad.</returns>
 			public int GetKeybState()
 			{
-				KeyPad keybState = new KeyPad();
-				return keybState.GetKeyStateEx();
+				KeyPad keyPad = new KeyPad();
+				return keyPad.GetKeyStateEx();
 			}
 		
 

@@ -75,10 +75,10 @@ namespace LorsaLix
                 {
 
                     
-                    DataSet dsTest = new DataSet("Configuration");
-                    dsTest.ReadXml(AppDir + "\\LYNX.xml");
+                    DataSet dsConfiguration = new DataSet("Configuration");
+                    dsConfiguration.ReadXml(AppDir + "\\LYNX.xml");
 
-                    DataRow[] dataRows = dsTest.Tables[0].Select();
+                    DataRow[] dataRows = dsConfiguration.Tables[0].Select();
 
                     String paramLib;
                     String paramVal;

@@ -330,7 +330,7 @@ namespace WL
 			for ( i = 0; i < nNbMeth; i++)
 			{
 				System.Reflection.MethodBase mb = pTabMethodInfo[i];
-				System.Reflection.ParameterInfo[]	Pm1;
+				System.Reflection.ParameterInfo[]	tabParametre;
 				int		nLongeur;
 				int		j;
 				
@@ -338,16 +338,16 @@ namespace WL
 				
 				if (mb.Name.Equals(csNomMethod))
 				{
-					Pm1 = mb.GetParameters();
-					nLongeur = Pm1.Length;
+					tabParametre = mb.GetParameters();
+					nLongeur = tabParametre.Length;
 					if (nLongeur == nNbPrm)
 					{
 						Note[i] = 0;
 						for (j = 0;j < nLongeur; j++)
 						{
 							Type pTypeSrc = tabObjectType[j];
-							ParameterInfo Pm2 = Pm1[j];
-							Type pTypeDst = Pm2.ParameterType;
+							ParameterInfo clParametre = tabParametre[j];
+							Type pTypeDst = clParametre.ParameterType;
 							
 							Note[i] = (int) Math.Min((long) Note[i] + s_nEfficaciteConversionDotNetObjects(pTypeDst, pTypeSrc), NOTE_CONVERSION_IMPOSSIBLE);
 						}
